@@ -123,10 +123,10 @@ namespace nimbleStreamClient
 					}
 					_tcp = tcp;
 					_stream = tcp.GetStream();
+					if (_key != null)
+						Send(new DS_AuthenticateRequest { Key = _key });
 				}
 				Raise(ConnectComple, "ConnectComple");
-				if (_key != null)
-					Send(new DS_AuthenticateRequest { Key = _key });
 
 				Read(tcp.GetStream());
 
@@ -280,8 +280,11 @@ namespace nimbleStreamClient
 
 		public void Authenticate(string key)
 		{
-			_key = key;
-			Send(new DS_AuthenticateRequest { Key = key });
+			lock (_locker)
+			{
+				_key = key;
+				Send(new DS_AuthenticateRequest { Key = key });
+			}
 		}
 
 		public void RegisterApplication(string userName, string userEmail, string phoneNumber, string appID, string brokerName, string appName)
