@@ -52,8 +52,8 @@ namespace nimbleStream.DataStream
 			byte[] result = new byte[0];
 			result = BytesWriter.InsertBytes(Request.GetBytes(), result);
 			result = BytesWriter.InsertBytes(GeneralParams == null ? new byte[0] : GeneralParams.GetBytes(), result);
-			result = BytesWriter.InsertBytes(AllowedExchanges == null ? new byte[0] : Factory.GetBytesBlock(AllowedExchanges), result);
-			result = BytesWriter.InsertBytes(AllowedFunctions == null ? new byte[0] : Factory.GetBytesBlock(AllowedFunctions), result);
+			result = BytesWriter.InsertBytes(Factory.GetBytesBlock(AllowedExchanges), result);
+			result = BytesWriter.InsertBytes(Factory.GetBytesBlock(AllowedFunctions), result);
 			result = BytesWriter.InsertBytes(HistoryLimitation == null ? new byte[0] : HistoryLimitation.GetBytes(), result);
 			return Factory.CompletePacket(MsgID, result, AES_key, true);
 		}
