@@ -4,7 +4,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia
 {
-    /// <summary>Result callbacks of ClientWrapper; the caller implements it.</summary>
+    /// <summary>
+    /// Result callbacks of ClientWrapper; the caller implements it.
+    /// </summary>
     [ComVisible(true)]
     public interface ICallbackService
     {

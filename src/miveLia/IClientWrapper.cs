@@ -3,7 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia
 {
-    /// <summary>COM interface of ClientWrapper.</summary>
+    /// <summary>
+    /// COM interface of ClientWrapper.
+    /// </summary>
     [ComVisible(true)]
     public interface IClientWrapper
     {

@@ -2,7 +2,9 @@ using System;
 
 namespace miveLia.Helpers
 {
-    /// <summary>DateTime to and from Unix seconds, ticks taken as is.</summary>
+    /// <summary>
+    /// DateTime to and from Unix seconds, ticks taken as is.
+    /// </summary>
     public static class DateTimeExtensions
     {
         private static readonly DateTime Epoch = new DateTime(1970, 1, 1);

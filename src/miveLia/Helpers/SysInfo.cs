@@ -5,7 +5,9 @@ using System.Text;
 
 namespace miveLia.Helpers
 {
-    /// <summary>Two different IDs, each stable on one machine.</summary>
+    /// <summary>
+    /// Two different IDs, each stable on one machine.
+    /// </summary>
     public static class SysInfo
     {
         public static string GetApplicaitonID()

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Request
 {
-    /// <summary>History request echoed with a result.</summary>
+    /// <summary>
+    /// History request echoed with a result.
+    /// </summary>
     [ComVisible(true)]
     public class HistoryRequest
     {

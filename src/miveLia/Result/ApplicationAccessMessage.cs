@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Licence details of an application.</summary>
+    /// <summary>
+    /// Licence details of an application.
+    /// </summary>
     [ComVisible(true)]
     public class ApplicationAccessMessage
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Message published by an exchange.</summary>
+    /// <summary>
+    /// Message published by an exchange.
+    /// </summary>
     [ComVisible(true)]
     public class ExchangeMessage
     {

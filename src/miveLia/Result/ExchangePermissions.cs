@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Account permissions on one exchange.</summary>
+    /// <summary>
+    /// Account permissions on one exchange.
+    /// </summary>
     [ComVisible(true)]
     public class ExchangePermissions
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Snapshot bars of an exchange for one time.</summary>
+    /// <summary>
+    /// Snapshot bars of an exchange for one time.
+    /// </summary>
     [ComVisible(true)]
     public class ExchangeSnapshot
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Account permission for one function.</summary>
+    /// <summary>
+    /// Account permission for one function.
+    /// </summary>
     [ComVisible(true)]
     public class FunctionPermissions
     {

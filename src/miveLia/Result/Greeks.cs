@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Option greeks of one token.</summary>
+    /// <summary>
+    /// Option greeks of one token.
+    /// </summary>
     [ComVisible(true)]
     public class Greeks
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Quote and greeks of one option in a chain.</summary>
+    /// <summary>
+    /// Quote and greeks of one option in a chain.
+    /// </summary>
     [ComVisible(true)]
     public class GreeksWithQuote
     {

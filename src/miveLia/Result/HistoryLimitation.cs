@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>History limits of the account.</summary>
+    /// <summary>
+    /// History limits of the account.
+    /// </summary>
     [ComVisible(true)]
     public class HistoryLimitation
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>One history bar.</summary>
+    /// <summary>
+    /// One history bar.
+    /// </summary>
     [ComVisible(true)]
     public class HistoryOHLC
     {

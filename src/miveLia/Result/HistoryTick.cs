@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>One history tick.</summary>
+    /// <summary>
+    /// One history tick.
+    /// </summary>
     [ComVisible(true)]
     public class HistoryTick
     {

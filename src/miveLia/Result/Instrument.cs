@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Instrument description.</summary>
+    /// <summary>
+    /// Instrument description.
+    /// </summary>
     [ComVisible(true)]
     public class Instrument
     {

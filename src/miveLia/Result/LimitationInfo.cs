@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>General limits of the account.</summary>
+    /// <summary>
+    /// General limits of the account.
+    /// </summary>
     [ComVisible(true)]
     public class LimitationInfo
     {

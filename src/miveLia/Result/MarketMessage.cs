@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Market state message of an exchange.</summary>
+    /// <summary>
+    /// Market state message of an exchange.
+    /// </summary>
     [ComVisible(true)]
     public class MarketMessage
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Outcome of an operation.</summary>
+    /// <summary>
+    /// Outcome of an operation.
+    /// </summary>
     [ComVisible(true)]
     public class OperationResult
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Quote of one instrument.</summary>
+    /// <summary>
+    /// Quote of one instrument.
+    /// </summary>
     [ComVisible(true)]
     public class Quote
     {

@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Information about the server.</summary>
+    /// <summary>
+    /// Information about the server.
+    /// </summary>
     [ComVisible(true)]
     public class ServerInfo
     {

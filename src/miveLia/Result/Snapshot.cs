@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>Realtime snapshot bar of one instrument.</summary>
+    /// <summary>
+    /// Realtime snapshot bar of one instrument.
+    /// </summary>
     [ComVisible(true)]
     public class Snapshot
     {

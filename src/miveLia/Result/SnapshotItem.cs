@@ -2,7 +2,9 @@ using System.Runtime.InteropServices;
 
 namespace miveLia.Result
 {
-    /// <summary>One snapshot bar in a snapshot list.</summary>
+    /// <summary>
+    /// One snapshot bar in a snapshot list.
+    /// </summary>
     [ComVisible(true)]
     public class SnapshotItem
     {
