@@ -7,219 +7,325 @@ using static System.StringComparison;
 
 namespace Stubs;
 
-record B { public long QuotationLot => 1; }
-record Tr(string Exchange, string InstrumentIdentifier, DateTime LastTradeTime, double LastTradePrice, long TradedQty, double BuyPrice, long BuyQty, double SellPrice, long SellQty, long OpenInterest) : B;
-record Bar(string Exchange, string InstrumentIdentifier, DateTime LastTradeTime, double Open, double High, double Low, double Close, long TradedQty, long OpenInterest) : B;
-record Gk(string Exchange, string Token, DateTime Timestamp, double[] V);
-record Mk(string Exchange, DateTime ServerTime, string MarketType, string SessionID);
-record Ex(string Exchange, DateTime ServerTime, string Identifier, string Message);
-record In(string Exchange, string Identifier, string InstrumentType, string Product, string Expiry, string OptionType, string StrikePrice)
+// Trades and bars are quoted in lots of one.
+record TradedRow
 {
-	public DateTime? Ex => Expiry == null ? null : DateTime.ParseExact(Expiry, "ddMMMyyyy", CultureInfo.InvariantCulture);
+	public long QuotationLot => 1;
+}
+
+record Trade(string Exchange, string InstrumentIdentifier, DateTime LastTradeTime, double LastTradePrice, long TradedQty, double BuyPrice, long BuyQty, double SellPrice, long SellQty, long OpenInterest) : TradedRow;
+record Bar(string Exchange, string InstrumentIdentifier, DateTime LastTradeTime, double Open, double High, double Low, double Close, long TradedQty, long OpenInterest) : TradedRow;
+record GreeksRow(string Exchange, string Token, DateTime Timestamp, double[] Values);
+record MarketMessage(string Exchange, DateTime ServerTime, string MarketType, string SessionID);
+record ExchangeMessage(string Exchange, DateTime ServerTime, string Identifier, string Message);
+record InstrumentRow(string Exchange, string Identifier, string InstrumentType, string Product, string Expiry, string OptionType, string StrikePrice)
+{
+	public DateTime? ExpiryDate => Expiry == null ? null : DateTime.ParseExact(Expiry, "ddMMMyyyy", CultureInfo.InvariantCulture);
 }
 
 public class StubServer : IDisposable
 {
-	const string NL = "Refused: the licence server is not available here";
-	static readonly string[] GN = "Charm Color DTR Delta Gamma IV IVVwap Speed Theta ThetaGammaRatio ThetaVegaRatio Vanna Vega Veta Volga Zomma".Split(' ');
-	readonly string key, id;
-	readonly List<Tr> T = new();
-	readonly List<Gk> G = new();
-	readonly List<Mk> M = new();
-	readonly List<Ex> E = new();
-	readonly List<TcpClient> cs = new();
-	TcpListener l;
+	const string LicenceRefused = "Refused: the licence server is not available here";
+	static readonly string[] GreekNames = "Charm Color DTR Delta Gamma IV IVVwap Speed Theta ThetaGammaRatio ThetaVegaRatio Vanna Vega Veta Volga Zomma".Split(' ');
+	readonly string key;
+	readonly string serverId;
+	readonly List<Trade> trades = new();
+	readonly List<GreeksRow> greeks = new();
+	readonly List<MarketMessage> marketMessages = new();
+	readonly List<ExchangeMessage> exchangeMessages = new();
+	readonly List<TcpClient> clients = new();
+	TcpListener listener;
 
-	public StubServer(string dataFile, string key, string id = null)
+	public StubServer(string dataFile, string key, string serverId = null)
 	{
-		this.key = key; this.id = id;
-		var I = CultureInfo.InvariantCulture;
-		DateTime D(string s) => DateTime.ParseExact(s, "yyyy-MM-dd HH:mm:ss", I);
-		double N(string s) => double.Parse(s, I);
-		long Lg(string s) => long.Parse(s, I);
-		foreach (var f in File.ReadLines(dataFile).Select(s => s.Split(',')))
-			switch (f[0])
+		this.key = key;
+		this.serverId = serverId;
+		foreach (var fields in File.ReadLines(dataFile).Select(line => line.Split(',')))
+			switch (fields[0])
 			{
-				case "T": T.Add(new(f[1], f[2], D(f[3]), N(f[4]), Lg(f[5]), N(f[6]), Lg(f[7]), N(f[8]), Lg(f[9]), Lg(f[10]))); break;
-				case "G": G.Add(new(f[1], f[2], D(f[3]), f[4..].Select(N).ToArray())); break;
-				case "M": M.Add(new(f[1], D(f[2]), f[3], f[4])); break;
-				case "E": E.Add(new(f[1], D(f[2]), f[3], string.Join(",", f[4..]))); break;
+				case "T":
+					this.trades.Add(new(fields[1], fields[2], ParseTime(fields[3]), ParseNumber(fields[4]), ParseWhole(fields[5]), ParseNumber(fields[6]), ParseWhole(fields[7]), ParseNumber(fields[8]), ParseWhole(fields[9]), ParseWhole(fields[10])));
+					break;
+				case "G":
+					this.greeks.Add(new(fields[1], fields[2], ParseTime(fields[3]), fields[4..].Select(ParseNumber).ToArray()));
+					break;
+				case "M":
+					this.marketMessages.Add(new(fields[1], ParseTime(fields[2]), fields[3], fields[4]));
+					break;
+				case "E":
+					this.exchangeMessages.Add(new(fields[1], ParseTime(fields[2]), fields[3], string.Join(",", fields[4..])));
+					break;
 			}
 	}
 
 	public int Start(int port = 0)
 	{
-		l = new TcpListener(IPAddress.Loopback, port);
-		l.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-		l.Start();
-		Task.Run(async () => { try { for (;;) { var c = await l.AcceptTcpClientAsync(); _ = Task.Run(() => Serve(c)); } } catch { } });
-		return ((IPEndPoint)l.LocalEndpoint).Port;
+		this.listener = new TcpListener(IPAddress.Loopback, port);
+		this.listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+		this.listener.Start();
+		var tmpListener = this.listener;
+		Task.Run(() => this.AcceptClients(tmpListener));
+		return ((IPEndPoint)this.listener.LocalEndpoint).Port;
 	}
 
 	public void Stop()
 	{
-		l?.Stop();
-		lock (cs) { cs.ForEach(c => c.Close()); cs.Clear(); }
-	}
-
-	public void Dispose() => Stop();
-
-	static bool Eq(string a, string b) => string.Equals(a, b, OrdinalIgnoreCase);
-	static bool F(string f, string v) => string.IsNullOrEmpty(f) || Eq(f, v);
-	static bool Sr(string s, string v) => string.IsNullOrEmpty(s) || (v ?? "").Contains(s, OrdinalIgnoreCase);
-	static bool Rg(DateTime t, DateTime? f, DateTime? to) => (f == null || t >= f) && (to == null || t <= to);
-	static List<X> Mx<X>(IEnumerable<X> v, int max) => max > 0 ? v.TakeLast(max).ToList() : v.ToList();
-	static IEnumerable<string> Ids(List<DS_StringType> v) => (v ?? new()).Select(s => s.Value);
-	static List<DS_StringType> L(IEnumerable<string> v, string s) => v.Where(x => !string.IsNullOrEmpty(x) && Sr(s, x)).Distinct().OrderBy(x => x, StringComparer.Ordinal).Select(x => new DS_StringType { Value = x }).ToList();
-
-	// copies the properties of s onto the writable ones of d with the same name and type
-	static X C<X>(object s, X d)
-	{
-		foreach (var p in s.GetType().GetProperties())
-			if (d.GetType().GetProperty(p.Name) is { CanWrite: true } q && q.PropertyType == p.PropertyType)
-				q.SetValue(d, p.GetValue(s));
-		return d;
-	}
-
-	static X Gs<X>(X o, Gk g)
-	{
-		if (g != null) { C(g, o); for (int i = 0; i < 16; i++) o.GetType().GetProperty(GN[i]).SetValue(o, g.V[i]); }
-		return o;
-	}
-
-	static X Q<X>(X o, List<Tr> ts) where X : DS_LastQuoteResult
-	{
-		var t = ts[^1];
-		var ds = ts.GroupBy(x => x.LastTradeTime.Date).ToList();
-		var d = ds[^1].ToList();
-		var p = ds.Count > 1 ? ds[^2].Last() : null;
-		double c = p?.LastTradePrice ?? 0, v = d.Sum(x => x.LastTradePrice * x.TradedQty);
-		long n = d.Sum(x => x.TradedQty);
-		return C(new
+		this.listener?.Stop();
+		lock (this.clients)
 		{
-			LastTradeQty = t.TradedQty, ServerTime = DateTime.Now, AverageTradedPrice = v / n, Close = c, High = d.Max(x => x.LastTradePrice),
-			Low = d.Min(x => x.LastTradePrice), Open = d[0].LastTradePrice, Value = v, PriceChange = t.LastTradePrice - c,
-			PriceChangePercentage = c == 0 ? 0 : (t.LastTradePrice - c) / c * 100, TotalQtyTraded = n,
-			OpenInterestChange = p == null ? 0 : t.OpenInterest - p.OpenInterest
-		}, C(t, o));
+			this.clients.ForEach(client => client.Close());
+			this.clients.Clear();
+		}
 	}
 
-	static DateTime Op(DateTime t, int u, int p)
+	public void Dispose() => this.Stop();
+
+	async Task AcceptClients(TcpListener listener)
 	{
-		p = Math.Max(p, 1);
-		var o = new DateTime(2000, 1, 3);
-		int d = (t.Date - o).Days, m = (t.Year * 12 + t.Month - 1) / p * p;
-		return u switch
-		{
-			1 => t.Date.AddMinutes((int)t.TimeOfDay.TotalMinutes / p * p),
-			2 => t.Date.AddHours(t.Hour / p * p),
-			3 => o.AddDays(d / p * p),
-			4 => o.AddDays(d / (7 * p) * 7 * p),
-			5 => new DateTime(m / 12, m % 12 + 1, 1),
-			_ => t
-		};
-	}
-
-	static List<Bar> Bars(List<Tr> ts, int u, int p) => ts.GroupBy(t => Op(t.LastTradeTime, u, p)).Select(g => new Bar(g.First().Exchange, g.First().InstrumentIdentifier, g.Key,
-		g.First().LastTradePrice, g.Max(t => t.LastTradePrice), g.Min(t => t.LastTradePrice), g.Last().LastTradePrice, g.Sum(t => t.TradedQty), g.Last().OpenInterest)).ToList();
-
-	List<Tr> Trs(string x, string i) => T.Where(t => Eq(x, t.Exchange) && Eq(i, t.InstrumentIdentifier)).OrderBy(t => t.LastTradeTime).ToList() is { Count: > 0 } r ? r : throw new Exception($"Unknown instrument {x} {i}");
-
-	Gk Gl(string x, string tok) => G.Where(g => Eq(x, g.Exchange) && Eq(tok, g.Token)).MaxBy(g => g.Timestamp);
-
-	X Gr<X>(X o, string x, string tok) => Gs(o, Gl(x, tok) ?? throw new Exception($"Unknown token {x} {tok}"));
-
-	IEnumerable<In> Is(string x, string ty = null, string pr = null, string ex = null, string op = null, string st = null) =>
-		T.Select(t => (t.Exchange, t.InstrumentIdentifier)).Distinct().Select(t => t.InstrumentIdentifier.Split('_') is { Length: > 4 } s
-			? new In(t.Exchange, t.InstrumentIdentifier, s[0], s[1], s[2], s[3], s[4]) : new In(t.Exchange, t.InstrumentIdentifier, "EQ", t.InstrumentIdentifier, null, null, null))
-		.Where(i => F(x, i.Exchange) && F(ty, i.InstrumentType) && F(pr, i.Product) && F(ex, i.Expiry) && F(op, i.OptionType) && F(st, i.StrikePrice));
-
-	IEnumerable<In> Ch(string x, string pr, string ex, string op, string st) => Is(x, null, pr, ex, op, st).Where(i => i.OptionType is "CE" or "PE");
-
-	void Serve(TcpClient c)
-	{
-		lock (cs) cs.Add(c);
-		var s = c.GetStream();
-		var k = new object();
-		bool au = false;
-		var used = new HashSet<(string, string)>();
-		List<Tr> Tu(string x, string i) { var r = Trs(x, i); used.Add((r[0].Exchange, r[0].InstrumentIdentifier)); return r; }
+		// Stop ends the loop: the stopped listener throws.
 		try
 		{
 			for (;;)
 			{
-				var h = new byte[5];
-				s.ReadExactly(h);
-				var b = new byte[BitConverter.ToInt32(h, 1)];
-				s.ReadExactly(b);
-				byte[] pk = [.. h, .. b];
-				IEnumerable<IQuery> a;
-				try { a = H(pk).ToList(); }
-				catch (Exception e) { a = [new DS_RequestError { PaketID = pk[0], Message = e.Message }]; }
-				lock (k) foreach (var q in a) s.Write(q.GetBytes());
+				var client = await listener.AcceptTcpClientAsync();
+				_ = Task.Run(() => this.Serve(client));
 			}
 		}
-		catch { }
-		finally { c.Close(); lock (cs) cs.Remove(c); }
-
-		IEnumerable<IQuery> H(byte[] pk)
+		catch
 		{
-			IQuery[] Sub(bool u, Func<IQuery> push) { IQuery a = new DS_RequestAcceptResult { PaketID = pk[0] }; return u ? [a] : [a, push()]; }
-			DS_LastQuoteResult Lq(string x, string i) => Q(new DS_LastQuoteResult(), Tu(x, i));
-			var q = Activator.CreateInstance(typeof(IQuery).Assembly.GetType("nimbleStream.DataStream.DS_" + (CMD)pk[0]) ?? throw new Exception("Not served: " + pk[0]), pk, null);
-			object o = q switch
+		}
+	}
+
+	static DateTime ParseTime(string text) => DateTime.ParseExact(text, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+	static double ParseNumber(string text) => double.Parse(text, CultureInfo.InvariantCulture);
+	static long ParseWhole(string text) => long.Parse(text, CultureInfo.InvariantCulture);
+	static bool SameText(string first, string second) => string.Equals(first, second, OrdinalIgnoreCase);
+	static bool MatchesFilter(string filter, string value) => string.IsNullOrEmpty(filter) || SameText(filter, value);
+	static bool ContainsSearch(string search, string value) => string.IsNullOrEmpty(search) || (value ?? "").Contains(search, OrdinalIgnoreCase);
+	static bool InRange(DateTime time, DateTime? from, DateTime? to) => (from == null || time >= from) && (to == null || time <= to);
+	static List<TItem> LastMax<TItem>(IEnumerable<TItem> items, int max) => max > 0 ? items.TakeLast(max).ToList() : items.ToList();
+	static IEnumerable<string> Values(List<DS_StringType> list) => (list ?? new()).Select(text => text.Value);
+	static List<DS_StringType> TextList(IEnumerable<string> values, string search) => values.Where(value => !string.IsNullOrEmpty(value) && ContainsSearch(search, value)).Distinct().OrderBy(value => value, StringComparer.Ordinal).Select(value => new DS_StringType { Value = value }).ToList();
+
+	// Copies the properties of source onto the writable ones of target with the same name and type.
+	static TTarget CopyProperties<TTarget>(object source, TTarget target)
+	{
+		foreach (var property in source.GetType().GetProperties())
+			if (target.GetType().GetProperty(property.Name) is { CanWrite: true } targetProperty && targetProperty.PropertyType == property.PropertyType)
+				targetProperty.SetValue(target, property.GetValue(source));
+		return target;
+	}
+
+	static TTarget SetGreeks<TTarget>(TTarget target, GreeksRow row)
+	{
+		if (row != null)
+		{
+			CopyProperties(row, target);
+			for (int index = 0; index < GreekNames.Length; index++)
+				target.GetType().GetProperty(GreekNames[index]).SetValue(target, row.Values[index]);
+		}
+		return target;
+	}
+
+	static TQuote SetQuote<TQuote>(TQuote quote, List<Trade> trades) where TQuote : DS_LastQuoteResult
+	{
+		var lastTrade = trades[^1];
+		var days = trades.GroupBy(trade => trade.LastTradeTime.Date).ToList();
+		var lastDay = days[^1].ToList();
+		var lastTradeBefore = days.Count > 1 ? days[^2].Last() : null;
+		double close = lastTradeBefore?.LastTradePrice ?? 0;
+		double value = lastDay.Sum(trade => trade.LastTradePrice * trade.TradedQty);
+		long quantity = lastDay.Sum(trade => trade.TradedQty);
+		return CopyProperties(new
+		{
+			LastTradeQty = lastTrade.TradedQty,
+			ServerTime = DateTime.Now,
+			AverageTradedPrice = value / quantity,
+			Close = close,
+			High = lastDay.Max(trade => trade.LastTradePrice),
+			Low = lastDay.Min(trade => trade.LastTradePrice),
+			Open = lastDay[0].LastTradePrice,
+			Value = value,
+			PriceChange = lastTrade.LastTradePrice - close,
+			PriceChangePercentage = close == 0 ? 0 : (lastTrade.LastTradePrice - close) / close * 100,
+			TotalQtyTraded = quantity,
+			OpenInterestChange = lastTradeBefore == null ? 0 : lastTrade.OpenInterest - lastTradeBefore.OpenInterest
+		}, CopyProperties(lastTrade, quote));
+	}
+
+	// A bar opens at a whole multiple of its unit (a PeriodicityType value); 3 Jan 2000 is a Monday, so weeks open on Mondays.
+	static DateTime BarOpenTime(DateTime time, int unit, int period)
+	{
+		period = Math.Max(period, 1);
+		var origin = new DateTime(2000, 1, 3);
+		int days = (time.Date - origin).Days;
+		int months = (time.Year * 12 + time.Month - 1) / period * period;
+		return unit switch
+		{
+			1 => time.Date.AddMinutes((int)time.TimeOfDay.TotalMinutes / period * period),
+			2 => time.Date.AddHours(time.Hour / period * period),
+			3 => origin.AddDays(days / period * period),
+			4 => origin.AddDays(days / (7 * period) * 7 * period),
+			5 => new DateTime(months / 12, months % 12 + 1, 1),
+			_ => time
+		};
+	}
+
+	static List<Bar> Bars(List<Trade> trades, int unit, int period) => trades.GroupBy(trade => BarOpenTime(trade.LastTradeTime, unit, period))
+		.Select(group => new Bar(group.First().Exchange, group.First().InstrumentIdentifier, group.Key, group.First().LastTradePrice, group.Max(trade => trade.LastTradePrice),
+			group.Min(trade => trade.LastTradePrice), group.Last().LastTradePrice, group.Sum(trade => trade.TradedQty), group.Last().OpenInterest)).ToList();
+
+	// An identifier TYPE_PRODUCT_EXPIRY_OPTIONTYPE_STRIKE gives the instrument's fields; a plain one is type EQ, its own product.
+	static InstrumentRow Describe(string exchange, string identifier) => identifier.Split('_') is { Length: > 4 } parts
+		? new InstrumentRow(exchange, identifier, parts[0], parts[1], parts[2], parts[3], parts[4])
+		: new InstrumentRow(exchange, identifier, "EQ", identifier, null, null, null);
+
+	static DS_LimitationHistory EveryHistoryEnabled()
+	{
+		var history = new DS_LimitationHistory();
+		foreach (var property in typeof(DS_LimitationHistory).GetProperties().Where(property => property.PropertyType == typeof(bool)))
+			property.SetValue(history, true);
+		return history;
+	}
+
+	List<Trade> TradesOf(string exchange, string identifier) => this.trades.Where(trade => SameText(exchange, trade.Exchange) && SameText(identifier, trade.InstrumentIdentifier))
+		.OrderBy(trade => trade.LastTradeTime).ToList() is { Count: > 0 } found ? found : throw new Exception($"Unknown instrument {exchange} {identifier}");
+
+	GreeksRow LastGreeks(string exchange, string token) => this.greeks.Where(row => SameText(exchange, row.Exchange) && SameText(token, row.Token)).MaxBy(row => row.Timestamp);
+
+	TTarget GreeksOf<TTarget>(TTarget target, string exchange, string token) => SetGreeks(target, this.LastGreeks(exchange, token) ?? throw new Exception($"Unknown token {exchange} {token}"));
+
+	IEnumerable<InstrumentRow> Instruments(string exchange, string type = null, string product = null, string expiry = null, string optionType = null, string strikePrice = null) =>
+		this.trades.Select(trade => (trade.Exchange, trade.InstrumentIdentifier)).Distinct().Select(pair => Describe(pair.Exchange, pair.InstrumentIdentifier))
+			.Where(instrument => MatchesFilter(exchange, instrument.Exchange) && MatchesFilter(type, instrument.InstrumentType) && MatchesFilter(product, instrument.Product)
+				&& MatchesFilter(expiry, instrument.Expiry) && MatchesFilter(optionType, instrument.OptionType) && MatchesFilter(strikePrice, instrument.StrikePrice));
+
+	IEnumerable<InstrumentRow> OptionChain(string exchange, string product, string expiry, string optionType, string strikePrice) =>
+		this.Instruments(exchange, null, product, expiry, optionType, strikePrice).Where(instrument => instrument.OptionType is "CE" or "PE");
+
+	void Serve(TcpClient client)
+	{
+		lock (this.clients)
+			this.clients.Add(client);
+		var stream = client.GetStream();
+		var writeLock = new object();
+		bool authenticated = false;
+		var used = new HashSet<(string Exchange, string Identifier)>();
+		List<Trade> UsedTrades(string exchange, string identifier)
+		{
+			var found = this.TradesOf(exchange, identifier);
+			used.Add((found[0].Exchange, found[0].InstrumentIdentifier));
+			return found;
+		}
+		// The connection ends when the client or Stop closes it.
+		try
+		{
+			for (;;)
 			{
-				DS_AuthenticateRequest r => (au = r.Key == key)
-					? M.GroupBy(m => m.Exchange).Select(g => (IQuery)C(g.MaxBy(m => m.ServerTime), new DS_LastMarketMessagesResultItem()))
-						.Concat(E.GroupBy(e => e.Exchange).Select(g => C(g.MaxBy(e => e.ServerTime), new DS_LastExchangeMessagesResultItem())))
+				var header = new byte[5];
+				stream.ReadExactly(header);
+				var body = new byte[BitConverter.ToInt32(header, 1)];
+				stream.ReadExactly(body);
+				byte[] packet = [.. header, .. body];
+				IEnumerable<IQuery> answers;
+				try
+				{
+					answers = Answer(packet).ToList();
+				}
+				catch (Exception exception)
+				{
+					answers = [new DS_RequestError { PaketID = packet[0], Message = exception.Message }];
+				}
+				lock (writeLock)
+					foreach (var answer in answers)
+						stream.Write(answer.GetBytes());
+			}
+		}
+		catch
+		{
+		}
+		finally
+		{
+			client.Close();
+			lock (this.clients)
+				this.clients.Remove(client);
+		}
+
+		IEnumerable<IQuery> Answer(byte[] packet)
+		{
+			IQuery[] Subscription(bool unsubscribe, Func<IQuery> push)
+			{
+				IQuery accept = new DS_RequestAcceptResult { PaketID = packet[0] };
+				return unsubscribe ? [accept] : [accept, push()];
+			}
+			DS_LastQuoteResult LastQuote(string exchange, string identifier) => SetQuote(new DS_LastQuoteResult(), UsedTrades(exchange, identifier));
+			var query = Activator.CreateInstance(typeof(IQuery).Assembly.GetType("nimbleStream.DataStream.DS_" + (CMD)packet[0]) ?? throw new Exception("Not served: " + packet[0]), packet, null);
+			object answer = query switch
+			{
+				DS_AuthenticateRequest request => (authenticated = request.Key == this.key)
+					? this.marketMessages.GroupBy(message => message.Exchange).Select(group => (IQuery)CopyProperties(group.MaxBy(message => message.ServerTime), new DS_LastMarketMessagesResultItem()))
+						.Concat(this.exchangeMessages.GroupBy(message => message.Exchange).Select(group => CopyProperties(group.MaxBy(message => message.ServerTime), new DS_LastExchangeMessagesResultItem())))
 						.Prepend(new DS_AuthenticateResult { Complete = true, Message = "Authenticated" })
 					: new DS_AuthenticateResult { Message = "Wrong key" },
-				DS_RegisterApplicationRequest => new DS_RegisterApplicationResult { Message = NL },
-				DS_DeactivateApplicationRequest => new DS_DeactivateApplicationResult { Message = NL },
-				DS_ApplicationAccessRequest => new DS_ApplicationAccessResult { ErrorMessage = NL },
-				_ when !au => throw new Exception("Not authenticated"),
-				DS_RealtimeRequest r => Sub(r.Unsubscribe, () => Q(new DS_RealtimeResult(), Tu(r.Exchange, r.InstrumentIdentifier))),
-				DS_RealtimeSnapshotRequest r => Sub(r.Unsubscribe, () => C(Bars(Tu(r.Exchange, r.InstrumentIdentifier), (int)r.Periodicity, r.Period)[^1],
-					new DS_RealtimeSnapshotResult { Periodicity = r.Periodicity, Period = r.Period })),
-				DS_RealtimeGreeksRequest r => Sub(r.Unsubscribe, () => Gr(new DS_RealtimeGreeksResult(), r.Exchange, r.Token)),
-				DS_HistoryRequest r => r.Periodicity == HistoryType.Tick
-					? new DS_HistoryTickResult { Result = Mx(Tu(r.Exchange, r.InstrumentIdentifier).Where(t => Rg(t.LastTradeTime, r.From, r.To)).Select(t => C(t, new DS_HistoryTickResultItem())), r.Max) }
-					: new DS_HistoryOHLCResult { Result = Mx(Bars(Tu(r.Exchange, r.InstrumentIdentifier), (int)r.Periodicity, r.Period).Where(t => Rg(t.LastTradeTime, r.From, r.To)).Select(t => C(t, new DS_HistoryOHLCResultItem())), r.Max) },
-				DS_ExchangesRequest => new DS_ExchangesResult { Result = L(T.Select(t => t.Exchange).Concat(M.Select(m => m.Exchange)), null) },
-				DS_InstrumentTypesRequest r => new DS_InstrumentTypesResult { Result = L(Is(r.Exchange).Select(i => i.InstrumentType), r.Search) },
-				DS_ProductsRequest r => new DS_ProductsResult { Result = L(Is(r.Exchange, r.InstrumentType).Select(i => i.Product), r.Search) },
-				DS_ExpiryDatesRequest r => new DS_ExpiryDatesResult { Result = L(Is(r.Exchange, r.InstrumentType, r.Product).Select(i => i.Expiry), r.Search) },
-				DS_StrikePricesRequest r => new DS_StrikePricesResult { Result = L(Is(r.Exchange, r.InstrumentType, r.Product, r.Expiry, r.OptionType).Select(i => i.StrikePrice), null) },
-				DS_InstrumentsRequest r => C(new { Result = Is(r.Exchange, r.InstrumentType, r.Product, r.Expiry, r.OptionType, r.StrikePrice).Where(i => Sr(r.Search, i.Identifier) && !(r.OnlyActive && i.Ex < DateTime.Today))
-					.Select(i => C(i, new DS_InstrumentsResultItem { Name = i.Identifier })).ToList() }, string.IsNullOrEmpty(r.Search) ? new DS_InstrumentsResult() : new DS_InstrumentsOnSearchResult()),
-				DS_LastQuoteRequest r => Lq(r.Exchange, r.InstrumentIdentifier),
-				DS_LastQuoteArrayRequest r => new DS_LastQuoteArrayResult { Result = Ids(r.InstrumentIdentifiers).Select(i => Lq(r.Exchange, i)).ToList() },
-				DS_LastQuoteOptionChainRequest r => new DS_LastQuoteOptionChainResult { Result = Ch(r.Exchange, r.Product, r.Expiry, r.OptionType, r.StrikePrice).Select(i => Lq(i.Exchange, i.Identifier)).ToList() },
-				DS_SnapshotRequest r => new DS_SnapshotResult { Result = Ids(r.InstrumentIdentifiers).Select(i => C(Bars(Tu(r.Exchange, i), (int)r.Periodicity, r.Period)[^1], new DS_SnapshotResultItem())).ToList() },
-				DS_ExchangeSnapshotRequest r => new DS_ExchangeSnapshotResult
+				DS_RegisterApplicationRequest => new DS_RegisterApplicationResult { Message = LicenceRefused },
+				DS_DeactivateApplicationRequest => new DS_DeactivateApplicationResult { Message = LicenceRefused },
+				DS_ApplicationAccessRequest => new DS_ApplicationAccessResult { ErrorMessage = LicenceRefused },
+				_ when !authenticated => throw new Exception("Not authenticated"),
+				DS_RealtimeRequest request => Subscription(request.Unsubscribe, () => SetQuote(new DS_RealtimeResult(), UsedTrades(request.Exchange, request.InstrumentIdentifier))),
+				DS_RealtimeSnapshotRequest request => Subscription(request.Unsubscribe, () => CopyProperties(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), (int)request.Periodicity, request.Period)[^1],
+					new DS_RealtimeSnapshotResult { Periodicity = request.Periodicity, Period = request.Period })),
+				DS_RealtimeGreeksRequest request => Subscription(request.Unsubscribe, () => this.GreeksOf(new DS_RealtimeGreeksResult(), request.Exchange, request.Token)),
+				DS_HistoryRequest request => request.Periodicity == HistoryType.Tick
+					? new DS_HistoryTickResult { Result = LastMax(UsedTrades(request.Exchange, request.InstrumentIdentifier).Where(trade => InRange(trade.LastTradeTime, request.From, request.To))
+						.Select(trade => CopyProperties(trade, new DS_HistoryTickResultItem())), request.Max) }
+					: new DS_HistoryOHLCResult { Result = LastMax(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), (int)request.Periodicity, request.Period).Where(bar => InRange(bar.LastTradeTime, request.From, request.To))
+						.Select(bar => CopyProperties(bar, new DS_HistoryOHLCResultItem())), request.Max) },
+				DS_ExchangesRequest => new DS_ExchangesResult { Result = TextList(this.trades.Select(trade => trade.Exchange).Concat(this.marketMessages.Select(message => message.Exchange)), null) },
+				DS_InstrumentTypesRequest request => new DS_InstrumentTypesResult { Result = TextList(this.Instruments(request.Exchange).Select(instrument => instrument.InstrumentType), request.Search) },
+				DS_ProductsRequest request => new DS_ProductsResult { Result = TextList(this.Instruments(request.Exchange, request.InstrumentType).Select(instrument => instrument.Product), request.Search) },
+				DS_ExpiryDatesRequest request => new DS_ExpiryDatesResult { Result = TextList(this.Instruments(request.Exchange, request.InstrumentType, request.Product).Select(instrument => instrument.Expiry), request.Search) },
+				DS_StrikePricesRequest request => new DS_StrikePricesResult { Result = TextList(this.Instruments(request.Exchange, request.InstrumentType, request.Product, request.Expiry, request.OptionType).Select(instrument => instrument.StrikePrice), null) },
+				DS_InstrumentsRequest request => CopyProperties(new
 				{
-					Result = Is(r.Exchange, r.InstrumentType).Where(i => Sr(r.Search, i.Identifier))
-						.SelectMany(i => Bars(Trs(i.Exchange, i.Identifier), (r.Periodicity ?? "").ToUpper() switch { "HOUR" => 2, "DAY" => 3, _ => 1 }, r.Period ?? 1))
-						.Where(b => Rg(b.LastTradeTime, r.From, r.To)).GroupBy(b => b.LastTradeTime).OrderBy(g => g.Key)
-						.Select(g => new DS_ExchangeSnapshotResultItem { LastTradeTime = (long)(g.Key - new DateTime(1970, 1, 1)).TotalSeconds, Result = g.Select(b => C(b, new DS_SnapshotResultItem())).ToList() }).ToList()
+					Result = this.Instruments(request.Exchange, request.InstrumentType, request.Product, request.Expiry, request.OptionType, request.StrikePrice)
+						.Where(instrument => ContainsSearch(request.Search, instrument.Identifier) && !(request.OnlyActive && instrument.ExpiryDate < DateTime.Today))
+						.Select(instrument => CopyProperties(instrument, new DS_InstrumentsResultItem { Name = instrument.Identifier })).ToList()
+				}, string.IsNullOrEmpty(request.Search) ? new DS_InstrumentsResult() : new DS_InstrumentsOnSearchResult()),
+				DS_LastQuoteRequest request => LastQuote(request.Exchange, request.InstrumentIdentifier),
+				DS_LastQuoteArrayRequest request => new DS_LastQuoteArrayResult { Result = Values(request.InstrumentIdentifiers).Select(identifier => LastQuote(request.Exchange, identifier)).ToList() },
+				DS_LastQuoteOptionChainRequest request => new DS_LastQuoteOptionChainResult { Result = this.OptionChain(request.Exchange, request.Product, request.Expiry, request.OptionType, request.StrikePrice)
+					.Select(instrument => LastQuote(instrument.Exchange, instrument.Identifier)).ToList() },
+				DS_SnapshotRequest request => new DS_SnapshotResult { Result = Values(request.InstrumentIdentifiers)
+					.Select(identifier => CopyProperties(Bars(UsedTrades(request.Exchange, identifier), (int)request.Periodicity, request.Period)[^1], new DS_SnapshotResultItem())).ToList() },
+				DS_ExchangeSnapshotRequest request => new DS_ExchangeSnapshotResult
+				{
+					Result = this.Instruments(request.Exchange, request.InstrumentType).Where(instrument => ContainsSearch(request.Search, instrument.Identifier))
+						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), (request.Periodicity ?? "").ToUpper() switch { "HOUR" => 2, "DAY" => 3, _ => 1 }, request.Period ?? 1))
+						.Where(bar => InRange(bar.LastTradeTime, request.From, request.To)).GroupBy(bar => bar.LastTradeTime).OrderBy(group => group.Key)
+						.Select(group => new DS_ExchangeSnapshotResultItem { LastTradeTime = (long)(group.Key - new DateTime(1970, 1, 1)).TotalSeconds, Result = group.Select(bar => CopyProperties(bar, new DS_SnapshotResultItem())).ToList() }).ToList()
 				},
-				DS_LastExchangeMessagesRequest r => new DS_LastExchangeMessagesResult { Result = E.Where(e => F(r.Exchange, e.Exchange) && Sr(r.Search, e.Message)).Select(e => C(e, new DS_LastExchangeMessagesResultItem())).ToList() },
-				DS_LastMarketMessagesRequest r => new DS_LastMarketMessagesResult { Result = M.Where(m => F(r.Exchange, m.Exchange) && Sr(r.Search, m.MarketType)).Select(m => C(m, new DS_LastMarketMessagesResultItem())).ToList() },
+				DS_LastExchangeMessagesRequest request => new DS_LastExchangeMessagesResult { Result = this.exchangeMessages.Where(message => MatchesFilter(request.Exchange, message.Exchange) && ContainsSearch(request.Search, message.Message))
+					.Select(message => CopyProperties(message, new DS_LastExchangeMessagesResultItem())).ToList() },
+				DS_LastMarketMessagesRequest request => new DS_LastMarketMessagesResult { Result = this.marketMessages.Where(message => MatchesFilter(request.Exchange, message.Exchange) && ContainsSearch(request.Search, message.MarketType))
+					.Select(message => CopyProperties(message, new DS_LastMarketMessagesResultItem())).ToList() },
 				DS_LimitationRequest => new DS_LimitationResult
 				{
 					GeneralParams = new DS_LimitationGeneralParams { Enabled = true },
-					AllowedExchanges = L(T.Select(t => t.Exchange), null).Select(x => new DS_LimitationExchange { ExchangeName = x.Value, UsedInstrumentsInThisSession = used.Where(u => u.Item1 == x.Value).Select(u => new DS_StringType { Value = u.Item2 }).ToList() }).ToList(),
-					AllowedFunctions = Enum.GetNames<CMD>().Where(n => n.EndsWith("Request") && !n.StartsWith("Fund") && !n.Contains("Applic")).Select(n => new DS_LimitationFunction { FunctionName = n[..^7], IsEnabled = true }).ToList(),
-					HistoryLimitation = typeof(DS_LimitationHistory).GetProperties().Where(p => p.PropertyType == typeof(bool)).Aggregate(new DS_LimitationHistory(), (h, p) => { p.SetValue(h, true); return h; })
+					AllowedExchanges = TextList(this.trades.Select(trade => trade.Exchange), null).Select(exchange => new DS_LimitationExchange { ExchangeName = exchange.Value,
+						UsedInstrumentsInThisSession = used.Where(pair => pair.Exchange == exchange.Value).Select(pair => new DS_StringType { Value = pair.Identifier }).ToList() }).ToList(),
+					AllowedFunctions = Enum.GetNames<CMD>().Where(name => name.EndsWith("Request") && !name.StartsWith("Fundamental") && !name.Contains("Application"))
+						.Select(name => new DS_LimitationFunction { FunctionName = name[..^"Request".Length], IsEnabled = true }).ToList(),
+					HistoryLimitation = EveryHistoryEnabled()
 				},
-				DS_ServerInfoRequest => new DS_ServerInfoResult { ServerID = id ?? Environment.MachineName },
-				DS_LastQuoteOptionGreeksRequest r => Gr(new DS_LastQuoteOptionGreeksResult(), r.Exchange, r.Token),
-				DS_LastQuoteArrayOptionGreeksRequest r => new DS_LastQuoteArrayOptionGreeksResult { Result = Ids(r.Tokens).Select(t => Gr(new DS_LastQuoteOptionGreeksResult(), r.Exchange, t)).ToList() },
-				DS_LastQuoteOptionGreeksChainRequest r => new DS_LastQuoteOptionGreeksChainResult { Result = Ch(r.Exchange, r.Product, r.Expiry, r.OptionType, r.StrikePrice).Select(i => Gs(C(Lq(i.Exchange, i.Identifier), new DS_LastQuoteOptionGreeksChainResultItem()), Gl(i.Exchange, i.Identifier))).ToList() },
-				_ => throw new Exception("Not served: " + pk[0])
+				DS_ServerInfoRequest => new DS_ServerInfoResult { ServerID = this.serverId ?? Environment.MachineName },
+				DS_LastQuoteOptionGreeksRequest request => this.GreeksOf(new DS_LastQuoteOptionGreeksResult(), request.Exchange, request.Token),
+				DS_LastQuoteArrayOptionGreeksRequest request => new DS_LastQuoteArrayOptionGreeksResult { Result = Values(request.Tokens).Select(token => this.GreeksOf(new DS_LastQuoteOptionGreeksResult(), request.Exchange, token)).ToList() },
+				DS_LastQuoteOptionGreeksChainRequest request => new DS_LastQuoteOptionGreeksChainResult { Result = this.OptionChain(request.Exchange, request.Product, request.Expiry, request.OptionType, request.StrikePrice)
+					.Select(instrument => SetGreeks(CopyProperties(LastQuote(instrument.Exchange, instrument.Identifier), new DS_LastQuoteOptionGreeksChainResultItem()), this.LastGreeks(instrument.Exchange, instrument.Identifier))).ToList() },
+				_ => throw new Exception("Not served: " + packet[0])
 			};
-			o.GetType().GetProperty("Request")?.SetValue(o, q);
-			return o as IEnumerable<IQuery> ?? [(IQuery)o];
+			answer.GetType().GetProperty("Request")?.SetValue(answer, query);
+			return answer as IEnumerable<IQuery> ?? [(IQuery)answer];
 		}
 	}
 }
