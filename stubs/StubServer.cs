@@ -300,7 +300,7 @@ public class StubServer : IDisposable
 				DS_ExchangeSnapshotRequest request => new DS_ExchangeSnapshotResult
 				{
 					Result = this.Instruments(request.Exchange, request.InstrumentType).Where(instrument => ContainsSearch(request.Search, instrument.Identifier))
-						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), (request.Periodicity ?? "").ToUpper() switch { "HOUR" => 2, "DAY" => 3, _ => 1 }, request.Period ?? 1))
+						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), (int)(string.IsNullOrEmpty(request.Periodicity) ? PeriodicityType.Minute : Enum.Parse<PeriodicityType>(request.Periodicity, true)), request.Period ?? 1))
 						.Where(bar => InRange(bar.LastTradeTime, request.From, request.To)).GroupBy(bar => bar.LastTradeTime).OrderBy(group => group.Key)
 						.Select(group => new DS_ExchangeSnapshotResultItem { LastTradeTime = (long)(group.Key - new DateTime(1970, 1, 1)).TotalSeconds, Result = group.Select(bar => CopyProperties(bar, new DS_SnapshotResultItem())).ToList() }).ToList()
 				},
