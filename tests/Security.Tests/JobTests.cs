@@ -115,7 +115,7 @@ namespace Security.Tests
 			return (T[])args[1];
 		}
 
-		const string Call = "OPTIDX_NIFTY_29JAN2027_CE_24000";
+		const string Call = "OPTIDX_NIFTY_29JAN2099_CE_24000";
 
 		[Fact]
 		public void ConnectFailsWithNothingListeningAndReconnectsWhenTheServerIsBack()
@@ -250,13 +250,13 @@ namespace Security.Tests
 		public void ExpiryDatesAreListed()
 		{
 			_wrapper.GetExpiryDates("NFO", "OPTIDX", "NIFTY");
-			Assert.Equal(new[] { "29JAN2027", "30OCT2025" }, Items<string>(_calls.Wait("OnExpiryDatesResult")));
+			Assert.Equal(new[] { "29JAN2099", "30OCT2025" }, Items<string>(_calls.Wait("OnExpiryDatesResult")));
 		}
 
 		[Fact]
 		public void StrikePricesAreListed()
 		{
-			_wrapper.GetStrikePrices("NFO", "OPTIDX", "NIFTY", "29JAN2027", "PE");
+			_wrapper.GetStrikePrices("NFO", "OPTIDX", "NIFTY", "29JAN2099", "PE");
 			Assert.Equal(new[] { "24000", "24500" }, Items<string>(_calls.Wait("OnStrikePricesResult")));
 		}
 
@@ -271,7 +271,7 @@ namespace Security.Tests
 			client.GetInstruments("NFO", null, null, null, null, null, false, "ce_24000");
 			var args = _calls.Wait("OnInstrumentsOnSearchResult");
 			Assert.Equal(new object[] { "NFO", "ce_24000" }, args.Skip(1).Take(2));
-			Assert.Equal(new[] { "OPTIDX_NIFTY_29JAN2027_CE_24000", "OPTIDX_NIFTY_30OCT2025_CE_24000" }, ((Instrument[])args[3]).Select(i => i.Identifier));
+			Assert.Equal(new[] { "OPTIDX_NIFTY_29JAN2099_CE_24000", "OPTIDX_NIFTY_30OCT2025_CE_24000" }, ((Instrument[])args[3]).Select(i => i.Identifier));
 			Assert.Equal("24000", ((Instrument[])args[3])[0].StrikePrice);
 		}
 
@@ -290,7 +290,7 @@ namespace Security.Tests
 		public void LastQuoteArraySkipsANullListAndAnswersEachIdentifier()
 		{
 			_wrapper.GetLastQuoteArray("NFO", null);
-			_wrapper.GetLastQuoteArray("NFO", "FUTIDX_NIFTY_29JAN2027_XX_0," + Call);
+			_wrapper.GetLastQuoteArray("NFO", "FUTIDX_NIFTY_29JAN2099_XX_0," + Call);
 			var quotes = Items<Quote>(_calls.Wait("OnLastQuoteArrayResult"));
 			Assert.Equal(new[] { 24680.0, 760 }, quotes.Select(q => q.LastTradePrice));
 			Assert.Equal(300, quotes[0].OpenInterestChange);
@@ -301,9 +301,9 @@ namespace Security.Tests
 		public void OptionChainSkipsAnEmptyExchangeAndAnswersTheChain()
 		{
 			_wrapper.GetLastQuoteOptionChain("", "NIFTY");
-			_wrapper.GetLastQuoteOptionChain("NFO", "NIFTY", "29JAN2027", "CE");
+			_wrapper.GetLastQuoteOptionChain("NFO", "NIFTY", "29JAN2099", "CE");
 			var args = _calls.Wait("OnLastQuoteOptionChainResult");
-			Assert.Equal("GETLASTQUOTEOPTIONCHAIN-NFO-NIFTY-29JAN2027-CE-", args[0]);
+			Assert.Equal("GETLASTQUOTEOPTIONCHAIN-NFO-NIFTY-29JAN2099-CE-", args[0]);
 			Assert.Equal(new[] { 760.0, 420 }, Items<Quote>(args).Select(q => q.LastTradePrice));
 			Assert.Equal(1, _calls.Count("OnLastQuoteOptionChainResult"));
 		}
@@ -378,7 +378,7 @@ namespace Security.Tests
 		[Fact]
 		public void OptionGreeksOfSeveralTokens()
 		{
-			_wrapper.GetLastQuoteArrayOptionGreeks("NFO", Call + ",OPTIDX_NIFTY_29JAN2027_PE_24500");
+			_wrapper.GetLastQuoteArrayOptionGreeks("NFO", Call + ",OPTIDX_NIFTY_29JAN2099_PE_24500");
 			Assert.Equal(new[] { 0.6, -0.6 }, Items<Greeks>(_calls.Wait("OnLastQuoteArrayOptionGreeksResult")).Select(g => g.Delta));
 		}
 
