@@ -115,6 +115,15 @@ namespace Security.Tests
 			return (T[])args[1];
 		}
 
+		/// <summary>
+		/// The stand-in answers in order: once this answer is in, a push that followed an accept is in too
+		/// </summary>
+		void AnswerAfterTheAccept()
+		{
+			_wrapper.GetServerInfo();
+			_calls.Wait("OnServerInfoResult");
+		}
+
 		const string Call = "OPTIDX_NIFTY_29JAN2099_CE_24000";
 
 		[Fact]
@@ -168,6 +177,7 @@ namespace Security.Tests
 			Assert.Equal(Unix(11, 11, 30), quote.LastTradeTime);
 			_wrapper.UnSubscribeRealtime("NSE", "SBIN");
 			_calls.Wait("OnRequestAcceptResult", 2);
+			AnswerAfterTheAccept();
 			Assert.Equal(1, _calls.Count("OnRealtimeResult"));
 		}
 
@@ -184,6 +194,8 @@ namespace Security.Tests
 			Assert.Equal(2, hours.Period);
 			_wrapper.UnSubscribeSnapshot("NSE", "SBIN", _wrapper.PERIODICITY_HOUR, 2);
 			_calls.Wait("OnRequestAcceptResult", 3);
+			AnswerAfterTheAccept();
+			Assert.Equal(2, _calls.Count("OnRealtimeSnapshotResult"));
 		}
 
 		[Fact]
@@ -195,6 +207,8 @@ namespace Security.Tests
 			Assert.Equal(14.2, greeks.IV);
 			_wrapper.UnSubscribeRealtimeGreeks("NFO", Call);
 			_calls.Wait("OnRequestAcceptResult", 2);
+			AnswerAfterTheAccept();
+			Assert.Equal(1, _calls.Count("OnRealtimeGreeksResult"));
 		}
 
 		[Fact]
