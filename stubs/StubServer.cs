@@ -2,6 +2,7 @@
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
+using miveLia.Helpers;
 using nimbleStream.DataStream;
 using static System.StringComparison;
 
@@ -302,7 +303,7 @@ public class StubServer : IDisposable
 					Result = this.Instruments(request.Exchange, request.InstrumentType).Where(instrument => ContainsSearch(request.Search, instrument.Identifier))
 						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), (int)(string.IsNullOrEmpty(request.Periodicity) ? PeriodicityType.Minute : Enum.Parse<PeriodicityType>(request.Periodicity, true)), request.Period ?? 1))
 						.Where(bar => InRange(bar.LastTradeTime, request.From, request.To)).GroupBy(bar => bar.LastTradeTime).OrderBy(group => group.Key)
-						.Select(group => new DS_ExchangeSnapshotResultItem { LastTradeTime = (long)(group.Key - new DateTime(1970, 1, 1)).TotalSeconds, Result = group.Select(bar => CopyProperties(bar, new DS_SnapshotResultItem())).ToList() }).ToList()
+						.Select(group => new DS_ExchangeSnapshotResultItem { LastTradeTime = group.Key.ToUnixTime(), Result = group.Select(bar => CopyProperties(bar, new DS_SnapshotResultItem())).ToList() }).ToList()
 				},
 				DS_LastExchangeMessagesRequest request => new DS_LastExchangeMessagesResult { Result = this.exchangeMessages.Where(message => MatchesFilter(request.Exchange, message.Exchange) && ContainsSearch(request.Search, message.Message))
 					.Select(message => CopyProperties(message, new DS_LastExchangeMessagesResultItem())).ToList() },
