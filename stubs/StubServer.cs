@@ -209,7 +209,6 @@ public class StubServer : IDisposable
 		lock (this.clients)
 			this.clients.Add(client);
 		var stream = client.GetStream();
-		var writeLock = new object();
 		bool authenticated = false;
 		var used = new HashSet<(string Exchange, string Identifier)>();
 		List<Trade> UsedTrades(string exchange, string identifier)
@@ -237,9 +236,8 @@ public class StubServer : IDisposable
 				{
 					answers = [new DS_RequestError { PaketID = packet[0], Message = exception.Message }];
 				}
-				lock (writeLock)
-					foreach (var answer in answers)
-						stream.Write(answer.GetBytes());
+				foreach (var answer in answers)
+					stream.Write(answer.GetBytes());
 			}
 		}
 		catch
