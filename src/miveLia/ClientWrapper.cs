@@ -228,12 +228,13 @@ namespace miveLia
         #region API Methods
 
         /// <summary>
-        /// Each call builds a new Client and wires every event before ConnectAsync, so no
-        /// connection event can fire before its handler exists. Results reach callbackObject on
-        /// whatever thread the client raises its events on.
+        /// Each call disconnects the previous client, then builds a new Client and wires every
+        /// event before ConnectAsync, so no connection event can fire before its handler exists.
+        /// Results reach callbackObject on whatever thread the client raises its events on.
         /// </summary>
         public void Connect(ICallbackService callbackObject, string host, int port, bool logEnabled)
         {
+            this.Disconnect();
             this._callbackObject = callbackObject;
 
             this._client = new Client(logEnabled);
