@@ -472,9 +472,8 @@ namespace miveLia
                 }
 
                 this._snapshotSubscriptions[exchange].Remove(tmpSubscription);
-                // The unsubscribe always sends period 1, whatever period the removed entry was
-                // stored with.
-                this._client.SubscribeSnapshot(exchange, instrumentIdentifier, tmpPeriodicity, 1, true);
+                // The unsubscribe sends the period the removed entry was stored with.
+                this._client.SubscribeSnapshot(exchange, instrumentIdentifier, tmpPeriodicity, tmpSubscription.Item3, true);
             }
         }
 
