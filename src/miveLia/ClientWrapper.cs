@@ -575,8 +575,8 @@ namespace miveLia
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo)
         {
             // Only positive values count as given. With both positive, the full range is sent.
-            // With only the start positive, the end is left open. In every other case, including
-            // both zero, the start is DateTime.MinValue and dateTimeTo is converted as passed.
+            // With only the start positive, the end is left open. In every other case the start
+            // is DateTime.MinValue, and the end is dateTimeTo if positive, else open.
             if ((dateTimeFrom > 0) && (dateTimeTo > 0))
             {
                 this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), null, false);
@@ -589,9 +589,9 @@ namespace miveLia
                 return;
             }
 
-            // This branch is reached whenever dateTimeFrom is not positive, even if dateTimeTo is
-            // zero or negative too.
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, dateTimeTo.FromUnixTime(), null, false);
+            // This branch is reached whenever dateTimeFrom is not positive. With both zero, the
+            // whole history is asked for.
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo, string requestId)
@@ -610,7 +610,7 @@ namespace miveLia
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, dateTimeTo.FromUnixTime(), requestId, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, bool isShortIdentifier)
@@ -658,7 +658,7 @@ namespace miveLia
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, dateTimeTo.FromUnixTime(), null, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo, string requestId, bool isShortIdentifier)
@@ -676,7 +676,7 @@ namespace miveLia
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, dateTimeTo.FromUnixTime(), requestId, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, isShortIdentifier);
         }
 
         public void GetExchanges()
