@@ -261,7 +261,7 @@ namespace miveLia
 
             this._client.LastQuoteResult += this.LastQuoteResult;
             this._client.LastQuoteArrayResult += this.LastQuoteArrayResult;
-            this._client.LastQuoteOptionChainResult += this.LastRealtimeOptionChain;
+            this._client.LastQuoteOptionChainResult += this.LastQuoteOptionChainResult;
 
             this._client.SnapshotResult += this.SnapshotResult;
             this._client.RealtimeResult += this.RealtimeResult;
@@ -274,10 +274,10 @@ namespace miveLia
 
             this._client.ExchangeSnapshotResult += this.ExchangeSnapshotResult;
             this._client.LimitationResult += this.LimitationResult;
-            this._client.ServerInfoResult += _client_ServerInfoResult;
+            this._client.ServerInfoResult += this.ServerInfoResult;
 
             this._client.LastQuoteOptionGreeksResult += this.LastQuoteOptionGreeksResult;
-            this._client.LastQuoteArrayOptionGreeksResult += this.LastQuoteArrayLastQuoteOptionGreeksResult;
+            this._client.LastQuoteArrayOptionGreeksResult += this.LastQuoteArrayOptionGreeksResult;
             this._client.LastQuoteOptionGreeksChainResult += this.LastQuoteOptionGreeksChainResult;
 
             // Must run after _client is created, because it attaches the licence handlers to the
@@ -321,7 +321,7 @@ namespace miveLia
 
                 this._client.LastQuoteResult -= this.LastQuoteResult;
                 this._client.LastQuoteArrayResult -= this.LastQuoteArrayResult;
-                this._client.LastQuoteOptionChainResult -= this.LastRealtimeOptionChain;
+                this._client.LastQuoteOptionChainResult -= this.LastQuoteOptionChainResult;
 
                 this._client.SnapshotResult -= this.SnapshotResult;
                 this._client.RealtimeResult -= this.RealtimeResult;
@@ -330,10 +330,10 @@ namespace miveLia
 
                 this._client.ExchangeSnapshotResult -= this.ExchangeSnapshotResult;
                 this._client.LimitationResult -= this.LimitationResult;
-                this._client.ServerInfoResult -= _client_ServerInfoResult;
+                this._client.ServerInfoResult -= this.ServerInfoResult;
 
                 this._client.LastQuoteOptionGreeksResult -= this.LastQuoteOptionGreeksResult;
-                this._client.LastQuoteArrayOptionGreeksResult -= this.LastQuoteArrayLastQuoteOptionGreeksResult;
+                this._client.LastQuoteArrayOptionGreeksResult -= this.LastQuoteArrayOptionGreeksResult;
                 this._client.LastQuoteOptionGreeksChainResult -= this.LastQuoteOptionGreeksChainResult;
 
                 this._client.Disconnect();
@@ -1318,7 +1318,7 @@ namespace miveLia
             this._callbackObject.OnLastQuoteArrayResult(value.RefState, tmpResultArray, tmpResultArray.Length);
         }
 
-        void LastRealtimeOptionChain(object sender, DS_LastQuoteOptionChainResult value)
+        void LastQuoteOptionChainResult(object sender, DS_LastQuoteOptionChainResult value)
         {
             var tmpResult = value.Result.Select(itm => new Quote()
             {
@@ -1769,7 +1769,7 @@ namespace miveLia
             this._callbackObject.OnLimitationResult(value.RefState, tmpResult, tmpAllowedExchanges, tmpAllowedExchanges.Length, tmpAllowedFunctions, tmpAllowedFunctions.Length);
         }
 
-        void _client_ServerInfoResult(object sender, DS_ServerInfoResult value)
+        void ServerInfoResult(object sender, DS_ServerInfoResult value)
         {
             // Only the server ID is forwarded.
             var tmpResult = new ServerInfo() { ServerID = value.ServerID };
@@ -1804,7 +1804,7 @@ namespace miveLia
             });
         }
 
-        void LastQuoteArrayLastQuoteOptionGreeksResult(object sender, DS_LastQuoteArrayOptionGreeksResult value)
+        void LastQuoteArrayOptionGreeksResult(object sender, DS_LastQuoteArrayOptionGreeksResult value)
         {
             // The length is passed beside the array for COM consumers.
             var tmpResult = value.Result.Select(itm => new Greeks()
