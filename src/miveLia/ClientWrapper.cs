@@ -1670,22 +1670,22 @@ namespace miveLia
                 // Otherwise it keeps its default.
                 if (value.GeneralParams.ExpirationDate.HasValue)
                 {
-                    var tmpEx = value.GeneralParams.ExpirationDate.Value;
+                    var tmpExpirationDate = value.GeneralParams.ExpirationDate.Value;
 
-                    if (tmpEx != DateTime.MinValue)
+                    if (tmpExpirationDate != DateTime.MinValue)
                     {
-                        tmpResult.ExpirationDate = tmpEx.ToUnixTime();
+                        tmpResult.ExpirationDate = tmpExpirationDate.ToUnixTime();
                     }
                 }
             }
 
-            var tmpList = new List<ExchangePermissions>();
+            var tmpExchangePermissions = new List<ExchangePermissions>();
 
             if (value.AllowedExchanges != null)
             {
                 foreach (var itm in value.AllowedExchanges)
                 {
-                    var tmpIm = new ExchangePermissions()
+                    var tmpPermissions = new ExchangePermissions()
                     {
                         ExchangeName = itm.ExchangeName,
                         DataDelay = itm.DataDelay,
@@ -1697,27 +1697,27 @@ namespace miveLia
                     if ((itm.UsedInstrumentsInThisSession != null) && (itm.UsedInstrumentsInThisSession.Count > 0))
                     {
 
-                        tmpIm.UsedInstrumentsInThisSession = itm.UsedInstrumentsInThisSession.Select(x => x.Value).ToArray();
+                        tmpPermissions.UsedInstrumentsInThisSession = itm.UsedInstrumentsInThisSession.Select(x => x.Value).ToArray();
                     }
                     else
                     {
-                        tmpIm.UsedInstrumentsInThisSession = new string[] { };
+                        tmpPermissions.UsedInstrumentsInThisSession = new string[] { };
                     }
 
-                    tmpList.Add(tmpIm);
+                    tmpExchangePermissions.Add(tmpPermissions);
                 }
 
             }
 
-            var tmpAllowedExchanges = tmpList.ToArray();
+            var tmpAllowedExchanges = tmpExchangePermissions.ToArray();
 
-            var tmpList2 = new List<FunctionPermissions>();
+            var tmpFunctionPermissions = new List<FunctionPermissions>();
 
             if (value.AllowedFunctions != null)
             {
                 foreach (var itm in value.AllowedFunctions)
                 {
-                    tmpList2 .Add(new FunctionPermissions()
+                    tmpFunctionPermissions.Add(new FunctionPermissions()
                     {
                         FunctionName = itm.FunctionName,
                         IsEnabled = itm.IsEnabled,
@@ -1725,7 +1725,7 @@ namespace miveLia
                 }
             }
 
-            var tmpAllowedFunctions = tmpList2.ToArray();
+            var tmpAllowedFunctions = tmpFunctionPermissions.ToArray();
 
             #region HistoryLimitation
 
@@ -1772,8 +1772,7 @@ namespace miveLia
         void ServerInfoResult(object sender, DS_ServerInfoResult value)
         {
             // Only the server ID is forwarded.
-            var tmpResult = new ServerInfo() { ServerID = value.ServerID };
-            this._callbackObject.OnServerInfoResult(value.RefState, tmpResult);
+            this._callbackObject.OnServerInfoResult(value.RefState, new ServerInfo() { ServerID = value.ServerID });
         }
 
         #region Greeks
