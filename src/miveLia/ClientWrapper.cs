@@ -1,5 +1,5 @@
-using global::nimbleStream.DataStream;
-using global::nimbleStreamClient;
+using nimbleStream.DataStream;
+using nimbleStreamClient;
 using miveLia.Helpers;
 using miveLia.Request;
 using miveLia.Result;
@@ -97,7 +97,7 @@ namespace miveLia
         {
             // The licence expiry is converted to Unix time. The other fields are copied as
             // received.
-            var applicationAccessMessage = new Result.ApplicationAccessMessage()
+            var applicationAccessMessage = new ApplicationAccessMessage()
             {
                 UserName = value.UserName,
                 UserEmail = value.UserEmail,
@@ -119,8 +119,8 @@ namespace miveLia
         #region API SESSION
 
         /// <summary>
-        /// These getters give the int codes that callers pass as periodicity. Each is narrowed to
-        /// byte and cast to PeriodicityType or HistoryType.
+        /// These getters give the int codes that callers pass as periodicity. Each is cast to
+        /// PeriodicityType or HistoryType, which narrows it to their underlying byte.
         /// </summary>
         public int PERIODICITY_TICK
         {
@@ -171,7 +171,7 @@ namespace miveLia
         }
 
         /// <summary>
-        /// These are frequency codes in string form. No method shown here reads them.
+        /// These are frequency codes in string form. No method of this class reads them.
         /// </summary>
         public string FREQURENCY_CODE_ANUAL
         {
@@ -206,7 +206,7 @@ namespace miveLia
         /// <summary>
         /// Each tuple holds the instrument, periodicity and period used for the subscribe call.
         /// </summary>
-        private Dictionary<string, List<Tuple<string, nimbleStream.DataStream.PeriodicityType, int>>> _snapshotSubscriptions = new Dictionary<string, List<Tuple<string, nimbleStream.DataStream.PeriodicityType, int>>>();
+        private Dictionary<string, List<Tuple<string, PeriodicityType, int>>> _snapshotSubscriptions = new Dictionary<string, List<Tuple<string, PeriodicityType, int>>>();
 
         /// <summary>
         /// Serialises the subscribe methods and the resubscription replay.
@@ -268,7 +268,7 @@ namespace miveLia
             this._client.RealtimeGreeksResult += this.RealtimeGreeksResult;
             // Realtime snapshots share the name SnapshotResult with the list-based snapshot
             // handler. Overload resolution picks the DS_RealtimeSnapshotResult overload from the
-            // event's delegate type, so both events route to OnRealtimeSnapshotResult. Line 271
+            // event's delegate type, so this event routes to OnRealtimeSnapshotResult. Disconnect
             // must detach the same overload.
             this._client.RealtimeSnapshotResult += this.SnapshotResult;
 
@@ -415,9 +415,9 @@ namespace miveLia
                     this._snapshotSubscriptions.Add(exchange, new List<Tuple<string, PeriodicityType, int>>());
                 }
 
-                // The int is narrowed to byte before the enum cast. In an unchecked context only
-                // the low 8 bits survive, so 257 becomes 1 and -1 becomes 255.
-                var tmpPeriodicity = (PeriodicityType)((byte)periodicity);
+                // The enum cast narrows the int to byte. In an unchecked context only the low 8
+                // bits survive, so 257 becomes 1 and -1 becomes 255.
+                var tmpPeriodicity = (PeriodicityType)periodicity;
 
                 // Duplicates are detected on instrument plus periodicity only. A second call for
                 // the same pair with a different period is dropped without sending anything.
@@ -440,7 +440,7 @@ namespace miveLia
                     this._snapshotSubscriptions.Add(exchange, new List<Tuple<string, PeriodicityType, int>>());
                 }
 
-                var tmpPeriodicity = (PeriodicityType)((byte)periodicity);
+                var tmpPeriodicity = (PeriodicityType)periodicity;
 
                 // Like the three-argument overload, the duplicate test ignores period. If the
                 // instrument and periodicity are already stored under any period, the new period
@@ -457,7 +457,7 @@ namespace miveLia
         {
             lock (_locker)
             {
-                var tmpPeriodicity = (PeriodicityType)((byte)periodicity);
+                var tmpPeriodicity = (PeriodicityType)periodicity;
 
                 if (!this._snapshotSubscriptions.ContainsKey(exchange))
                 {
@@ -481,7 +481,7 @@ namespace miveLia
         {
             lock (_locker)
             {
-                var tmpPeriodicity = (PeriodicityType)((byte)periodicity);
+                var tmpPeriodicity = (PeriodicityType)periodicity;
 
                 if (!this._snapshotSubscriptions.ContainsKey(exchange))
                 {
@@ -544,32 +544,32 @@ namespace miveLia
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier)
         {
             // The defaults are period 1 and max 0, with no date range and full identifiers.
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), 1, 0, null, null, null, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, 1, 0, null, null, null, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, string requestId)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), 1, 0, null, null, requestId, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, 1, 0, null, null, requestId, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, null, null, null, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, null, null, null, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, string requestId)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, null, null, requestId, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, null, null, requestId, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int max)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, max, null, null, null, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, max, null, null, null, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int max, string requestId)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, max, null, null, requestId, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, max, null, null, requestId, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo)
@@ -579,19 +579,19 @@ namespace miveLia
             // is DateTime.MinValue, and the end is dateTimeTo if positive, else open.
             if ((dateTimeFrom > 0) && (dateTimeTo > 0))
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), null, false);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), null, false);
                 return;
             }
 
             if (dateTimeFrom > 0)
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), null, null, false);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), null, null, false);
                 return;
             }
 
             // This branch is reached whenever dateTimeFrom is not positive. With both zero, the
             // whole history is asked for.
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo, string requestId)
@@ -600,47 +600,47 @@ namespace miveLia
             // through unchanged on every branch.
             if ((dateTimeFrom > 0) && (dateTimeTo > 0))
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), requestId, false);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), requestId, false);
                 return;
             }
 
             if (dateTimeFrom > 0)
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), null, requestId, false);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), null, requestId, false);
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, false);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, false);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), 1, 0, null, null, null, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, 1, 0, null, null, null, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, string requestId, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), 1, 0, null, null, requestId, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, 1, 0, null, null, requestId, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, null, null, null, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, null, null, null, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, string requestId, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, null, null, requestId, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, null, null, requestId, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int max, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, max, null, null, null, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, max, null, null, null, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int max, string requestId, bool isShortIdentifier)
         {
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, max, null, null, requestId, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, max, null, null, requestId, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo, bool isShortIdentifier)
@@ -648,17 +648,17 @@ namespace miveLia
             // Same range rule as above, with isShortIdentifier forwarded.
             if ((dateTimeFrom > 0) && (dateTimeTo > 0))
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), null, isShortIdentifier);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), null, isShortIdentifier);
                 return;
             }
 
             if (dateTimeFrom > 0)
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), null, null, isShortIdentifier);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), null, null, isShortIdentifier);
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, null, isShortIdentifier);
         }
 
         public void GetHistory(int periodicity, string exchange, string instrumentIdentifier, int period, int dateTimeFrom, int dateTimeTo, string requestId, bool isShortIdentifier)
@@ -666,17 +666,17 @@ namespace miveLia
             // Same range rule, forwarding both requestId and isShortIdentifier.
             if ((dateTimeFrom > 0) && (dateTimeTo > 0))
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), requestId, isShortIdentifier);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), dateTimeTo.FromUnixTime(), requestId, isShortIdentifier);
                 return;
             }
 
             if (dateTimeFrom > 0)
             {
-                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, dateTimeFrom.FromUnixTime(), null, requestId, isShortIdentifier);
+                this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, dateTimeFrom.FromUnixTime(), null, requestId, isShortIdentifier);
                 return;
             }
 
-            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)((byte)periodicity), period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, isShortIdentifier);
+            this._client.GetHistory(exchange, instrumentIdentifier, (HistoryType)periodicity, period, 0, DateTime.MinValue, (dateTimeTo > 0) ? dateTimeTo.FromUnixTime() : (DateTime?)null, requestId, isShortIdentifier);
         }
 
         public void GetExchanges()
@@ -859,7 +859,7 @@ namespace miveLia
 
             if (instrumentIdentifiers != null)
             {
-                this._client.GetSnapshot(exchange, tmpInstrumentsList, (PeriodicityType)((byte)periodicity), period, false);
+                this._client.GetSnapshot(exchange, tmpInstrumentsList, (PeriodicityType)periodicity, period, false);
             }
         }
 
@@ -875,7 +875,7 @@ namespace miveLia
 
             if (instrumentIdentifiers != null)
             {
-                this._client.GetSnapshot(exchange, tmpInstrumentsList, (PeriodicityType)((byte)periodicity), period, isShortIdentifiers);
+                this._client.GetSnapshot(exchange, tmpInstrumentsList, (PeriodicityType)periodicity, period, isShortIdentifiers);
             }
         }
 
