@@ -154,8 +154,8 @@ public class StubServer : IDisposable
 		}, CopyProperties(lastTrade, quote));
 	}
 
-	// A bar opens at a whole multiple of its unit (a PeriodicityType value); 3 Jan 2000 is a Monday, so weeks open on Mondays.
-	static DateTime BarOpenTime(DateTime time, int unit, int period)
+	// A bar opens at a whole multiple of its unit; 3 Jan 2000 is a Monday, so weeks open on Mondays.
+	static DateTime BarOpenTime(DateTime time, PeriodicityType unit, int period)
 	{
 		period = Math.Max(period, 1);
 		var origin = new DateTime(2000, 1, 3);
@@ -163,16 +163,16 @@ public class StubServer : IDisposable
 		int months = (time.Year * 12 + time.Month - 1) / period * period;
 		return unit switch
 		{
-			1 => time.Date.AddMinutes((int)time.TimeOfDay.TotalMinutes / period * period),
-			2 => time.Date.AddHours(time.Hour / period * period),
-			3 => origin.AddDays(days / period * period),
-			4 => origin.AddDays(days / (7 * period) * 7 * period),
-			5 => new DateTime(months / 12, months % 12 + 1, 1),
+			PeriodicityType.Minute => time.Date.AddMinutes((int)time.TimeOfDay.TotalMinutes / period * period),
+			PeriodicityType.Hour => time.Date.AddHours(time.Hour / period * period),
+			PeriodicityType.Day => origin.AddDays(days / period * period),
+			PeriodicityType.Week => origin.AddDays(days / (7 * period) * 7 * period),
+			PeriodicityType.Month => new DateTime(months / 12, months % 12 + 1, 1),
 			_ => time
 		};
 	}
 
-	static List<Bar> Bars(List<Trade> trades, int unit, int period) => trades.GroupBy(trade => BarOpenTime(trade.LastTradeTime, unit, period))
+	static List<Bar> Bars(List<Trade> trades, PeriodicityType unit, int period) => trades.GroupBy(trade => BarOpenTime(trade.LastTradeTime, unit, period))
 		.Select(group => new Bar(group.First().Exchange, group.First().InstrumentIdentifier, group.Key, group.First().LastTradePrice, group.Max(trade => trade.LastTradePrice),
 			group.Min(trade => trade.LastTradePrice), group.Last().LastTradePrice, group.Sum(trade => trade.TradedQty), group.Last().OpenInterest)).ToList();
 
@@ -271,13 +271,13 @@ public class StubServer : IDisposable
 				DS_ApplicationAccessRequest => new DS_ApplicationAccessResult { ErrorMessage = LicenceRefused },
 				_ when !authenticated => throw new Exception("Not authenticated"),
 				DS_RealtimeRequest request => Subscription(request.Unsubscribe, () => SetQuote(new DS_RealtimeResult(), UsedTrades(request.Exchange, request.InstrumentIdentifier))),
-				DS_RealtimeSnapshotRequest request => Subscription(request.Unsubscribe, () => CopyProperties(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), (int)request.Periodicity, request.Period)[^1],
+				DS_RealtimeSnapshotRequest request => Subscription(request.Unsubscribe, () => CopyProperties(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), request.Periodicity, request.Period)[^1],
 					new DS_RealtimeSnapshotResult { Periodicity = request.Periodicity, Period = request.Period })),
 				DS_RealtimeGreeksRequest request => Subscription(request.Unsubscribe, () => this.GreeksOf(new DS_RealtimeGreeksResult(), request.Exchange, request.Token)),
 				DS_HistoryRequest request => request.Periodicity == HistoryType.Tick
 					? new DS_HistoryTickResult { Result = LastMax(UsedTrades(request.Exchange, request.InstrumentIdentifier).Where(trade => InRange(trade.LastTradeTime, request.From, request.To))
 						.Select(trade => CopyProperties(trade, new DS_HistoryTickResultItem())), request.Max) }
-					: new DS_HistoryOHLCResult { Result = LastMax(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), (int)request.Periodicity, request.Period).Where(bar => InRange(bar.LastTradeTime, request.From, request.To))
+					: new DS_HistoryOHLCResult { Result = LastMax(Bars(UsedTrades(request.Exchange, request.InstrumentIdentifier), (PeriodicityType)request.Periodicity, request.Period).Where(bar => InRange(bar.LastTradeTime, request.From, request.To))
 						.Select(bar => CopyProperties(bar, new DS_HistoryOHLCResultItem())), request.Max) },
 				DS_ExchangesRequest => new DS_ExchangesResult { Result = TextList(this.trades.Select(trade => trade.Exchange).Concat(this.marketMessages.Select(message => message.Exchange)), null) },
 				DS_InstrumentTypesRequest request => new DS_InstrumentTypesResult { Result = TextList(this.Instruments(request.Exchange).Select(instrument => instrument.InstrumentType), request.Search) },
@@ -295,11 +295,11 @@ public class StubServer : IDisposable
 				DS_LastQuoteOptionChainRequest request => new DS_LastQuoteOptionChainResult { Result = this.OptionChain(request.Exchange, request.Product, request.Expiry, request.OptionType, request.StrikePrice)
 					.Select(instrument => LastQuote(instrument.Exchange, instrument.Identifier)).ToList() },
 				DS_SnapshotRequest request => new DS_SnapshotResult { Result = Values(request.InstrumentIdentifiers)
-					.Select(identifier => CopyProperties(Bars(UsedTrades(request.Exchange, identifier), (int)request.Periodicity, request.Period)[^1], new DS_SnapshotResultItem())).ToList() },
+					.Select(identifier => CopyProperties(Bars(UsedTrades(request.Exchange, identifier), request.Periodicity, request.Period)[^1], new DS_SnapshotResultItem())).ToList() },
 				DS_ExchangeSnapshotRequest request => new DS_ExchangeSnapshotResult
 				{
 					Result = this.Instruments(request.Exchange, request.InstrumentType).Where(instrument => ContainsSearch(request.Search, instrument.Identifier))
-						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), (int)(string.IsNullOrEmpty(request.Periodicity) ? PeriodicityType.Minute : Enum.Parse<PeriodicityType>(request.Periodicity, true)), request.Period ?? 1))
+						.SelectMany(instrument => Bars(this.TradesOf(instrument.Exchange, instrument.Identifier), string.IsNullOrEmpty(request.Periodicity) ? PeriodicityType.Minute : Enum.Parse<PeriodicityType>(request.Periodicity, true), request.Period ?? 1))
 						.Where(bar => InRange(bar.LastTradeTime, request.From, request.To)).GroupBy(bar => bar.LastTradeTime).OrderBy(group => group.Key)
 						.Select(group => new DS_ExchangeSnapshotResultItem { LastTradeTime = group.Key.ToUnixTime(), Result = group.Select(bar => CopyProperties(bar, new DS_SnapshotResultItem())).ToList() }).ToList()
 				},
