@@ -101,10 +101,10 @@ namespace nimbleStreamClient
 				{
 					tcp.Connect(_host, _port);
 				}
-				catch (Exception ex)
+				catch (Exception exception)
 				{
 					tcp.Close();
-					Log("Connect to " + _host + ":" + _port + " failed: " + ex.Message);
+					Log("Connect to " + _host + ":" + _port + " failed: " + exception.Message);
 					if (!reconnecting)
 					{
 						Raise(ConnectFailed, "ConnectFailed");
@@ -161,15 +161,15 @@ namespace nimbleStreamClient
 					{
 						Dispatch(packet);
 					}
-					catch (Exception ex)
+					catch (Exception exception)
 					{
-						Log("Handler of " + (CMD)packet[0] + " failed: " + ex);
+						Log("Handler of " + (CMD)packet[0] + " failed: " + exception);
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception exception)
 			{
-				Log("Connection broken: " + ex.Message);
+				Log("Connection broken: " + exception.Message);
 			}
 		}
 
@@ -266,9 +266,9 @@ namespace nimbleStreamClient
 					_stream.Write(bytes, 0, bytes.Length);
 					Log("Sent " + (CMD)query.MsgID);
 				}
-				catch (Exception ex)
+				catch (Exception exception)
 				{
-					Log("Send of " + (CMD)query.MsgID + " failed: " + ex.Message);
+					Log("Send of " + (CMD)query.MsgID + " failed: " + exception.Message);
 				}
 			}
 		}

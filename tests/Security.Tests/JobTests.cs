@@ -37,11 +37,11 @@ namespace Security.Tests
 			lock (_calls)
 				while (true)
 				{
-					var found = _calls.Where(c => c.Key == name).Skip(count - 1).FirstOrDefault();
+					var found = _calls.Where(call => call.Key == name).Skip(count - 1).FirstOrDefault();
 					if (found.Value != null)
 						return found.Value;
 					if (DateTime.UtcNow > end)
-						throw new TimeoutException("No call " + count + " of " + name + " in " + string.Join(", ", _calls.Select(c => c.Key)));
+						throw new TimeoutException("No call " + count + " of " + name + " in " + string.Join(", ", _calls.Select(call => call.Key)));
 					Monitor.Wait(_calls, 100);
 				}
 		}
@@ -49,7 +49,7 @@ namespace Security.Tests
 		public int Count(string name)
 		{
 			lock (_calls)
-				return _calls.Count(c => c.Key == name);
+				return _calls.Count(call => call.Key == name);
 		}
 	}
 
@@ -85,7 +85,7 @@ namespace Security.Tests
 
 		public void Dispose()
 		{
-			_wrappers.ForEach(w => w.Disconnect());
+			_wrappers.ForEach(wrapper => wrapper.Disconnect());
 		}
 
 		Recorder Open(int port, string key, out ClientWrapper wrapper)
@@ -231,7 +231,7 @@ namespace Security.Tests
 			var bars = (HistoryOHLC[])args[2];
 			Assert.Equal("range", args[4]);
 			Assert.Equal(Unix(11, 0), ((miveLia.Request.HistoryRequest)args[1]).From);
-			Assert.Equal(new[] { Unix(11, 9, 15), Unix(11, 9, 20), Unix(11, 11, 30) }, bars.Select(b => b.LastTradeTime));
+			Assert.Equal(new[] { Unix(11, 9, 15), Unix(11, 9, 20), Unix(11, 11, 30) }, bars.Select(bar => bar.LastTradeTime));
 			Assert.Equal(150, bars[0].TradedQty);
 			_wrapper.GetHistory(_wrapper.PERIODICITY_HOUR, "NSE", "SBIN", 1, 2, "max");
 			bars = (HistoryOHLC[])_calls.Wait("OnHistoryOHLCResult", 2)[2];
@@ -280,12 +280,12 @@ namespace Security.Tests
 			_wrapper.GetInstruments("NFO");
 			var instruments = Items<Instrument>(_calls.Wait("OnInstrumentsResult"));
 			Assert.Equal(5, instruments.Length);
-			Assert.DoesNotContain(instruments, i => i.Expiry == "30OCT2025");
+			Assert.DoesNotContain(instruments, instrument => instrument.Expiry == "30OCT2025");
 			var client = (Client)typeof(ClientWrapper).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_wrapper);
 			client.GetInstruments("NFO", null, null, null, null, null, false, "ce_24000");
 			var args = _calls.Wait("OnInstrumentsOnSearchResult");
 			Assert.Equal(new object[] { "NFO", "ce_24000" }, args.Skip(1).Take(2));
-			Assert.Equal(new[] { "OPTIDX_NIFTY_29JAN2099_CE_24000", "OPTIDX_NIFTY_30OCT2025_CE_24000" }, ((Instrument[])args[3]).Select(i => i.Identifier));
+			Assert.Equal(new[] { "OPTIDX_NIFTY_29JAN2099_CE_24000", "OPTIDX_NIFTY_30OCT2025_CE_24000" }, ((Instrument[])args[3]).Select(instrument => instrument.Identifier));
 			Assert.Equal("24000", ((Instrument[])args[3])[0].StrikePrice);
 		}
 
@@ -306,7 +306,7 @@ namespace Security.Tests
 			_wrapper.GetLastQuoteArray("NFO", null);
 			_wrapper.GetLastQuoteArray("NFO", "FUTIDX_NIFTY_29JAN2099_XX_0," + Call);
 			var quotes = Items<Quote>(_calls.Wait("OnLastQuoteArrayResult"));
-			Assert.Equal(new[] { 24680.0, 760 }, quotes.Select(q => q.LastTradePrice));
+			Assert.Equal(new[] { 24680.0, 760 }, quotes.Select(quote => quote.LastTradePrice));
 			Assert.Equal(300, quotes[0].OpenInterestChange);
 			Assert.Equal(1, _calls.Count("OnLastQuoteArrayResult"));
 		}
@@ -318,7 +318,7 @@ namespace Security.Tests
 			_wrapper.GetLastQuoteOptionChain("NFO", "NIFTY", "29JAN2099", "CE");
 			var args = _calls.Wait("OnLastQuoteOptionChainResult");
 			Assert.Equal("GETLASTQUOTEOPTIONCHAIN-NFO-NIFTY-29JAN2099-CE-", args[0]);
-			Assert.Equal(new[] { 760.0, 420 }, Items<Quote>(args).Select(q => q.LastTradePrice));
+			Assert.Equal(new[] { 760.0, 420 }, Items<Quote>(args).Select(quote => quote.LastTradePrice));
 			Assert.Equal(1, _calls.Count("OnLastQuoteOptionChainResult"));
 		}
 
@@ -336,7 +336,7 @@ namespace Security.Tests
 		{
 			_wrapper.GetExchangeSnapshots("NSE", "HOUR", 1);
 			var snapshots = Items<ExchangeSnapshot>(_calls.Wait("OnExchangeSnapshotResult"));
-			Assert.Equal(new[] { Unix(10, 9), Unix(10, 10), Unix(11, 9), Unix(11, 11) }, snapshots.Select(s => s.LastTradeTime));
+			Assert.Equal(new[] { Unix(10, 9), Unix(10, 10), Unix(11, 9), Unix(11, 11) }, snapshots.Select(snapshot => snapshot.LastTradeTime));
 			var first = snapshots[0].SnapshotItems.Single();
 			Assert.Equal(new[] { 800.0, 802 }, new[] { first.Open, first.Close });
 		}
@@ -347,7 +347,7 @@ namespace Security.Tests
 			var single = (ExchangeMessage)_calls.Wait("OnLastExchangeMessageResult")[1];
 			Assert.Equal("Board meeting, results", single.Message);
 			_wrapper.GetLastExchangesMessage("NFO");
-			Assert.Equal(new[] { "Lot size revised", "Expiry day moved" }, Items<ExchangeMessage>(_calls.Wait("OnLastExchangeMessagesResult")).Select(m => m.Message));
+			Assert.Equal(new[] { "Lot size revised", "Expiry day moved" }, Items<ExchangeMessage>(_calls.Wait("OnLastExchangeMessagesResult")).Select(message => message.Message));
 		}
 
 		[Fact]
@@ -356,7 +356,7 @@ namespace Security.Tests
 			var single = (MarketMessage)_calls.Wait("OnLastMarketMessageResult")[1];
 			Assert.Equal("Closed", single.MarketType);
 			_wrapper.GetLastMarketMessage("NSE");
-			Assert.Equal(new[] { "Closed", "Normal" }, Items<MarketMessage>(_calls.Wait("OnLastMarketMessagesResult")).Select(m => m.MarketType));
+			Assert.Equal(new[] { "Closed", "Normal" }, Items<MarketMessage>(_calls.Wait("OnLastMarketMessagesResult")).Select(message => message.MarketType));
 		}
 
 		[Fact]
@@ -367,9 +367,9 @@ namespace Security.Tests
 			_wrapper.GetLimitation(false);
 			var args = _calls.Wait("OnLimitationResult");
 			var exchanges = (ExchangePermissions[])args[2];
-			Assert.Equal(new[] { "SBIN" }, exchanges.Single(e => e.ExchangeName == "NSE").UsedInstrumentsInThisSession);
-			Assert.Empty(exchanges.Single(e => e.ExchangeName == "NFO").UsedInstrumentsInThisSession);
-			Assert.Contains((FunctionPermissions[])args[4], f => f.FunctionName == "History" && f.IsEnabled);
+			Assert.Equal(new[] { "SBIN" }, exchanges.Single(exchange => exchange.ExchangeName == "NSE").UsedInstrumentsInThisSession);
+			Assert.Empty(exchanges.Single(exchange => exchange.ExchangeName == "NFO").UsedInstrumentsInThisSession);
+			Assert.Contains((FunctionPermissions[])args[4], function => function.FunctionName == "History" && function.IsEnabled);
 			Assert.True(((LimitationInfo)args[1]).HistoryLimitation.Minute_30Enabled);
 		}
 
@@ -393,7 +393,7 @@ namespace Security.Tests
 		public void OptionGreeksOfSeveralTokens()
 		{
 			_wrapper.GetLastQuoteArrayOptionGreeks("NFO", Call + ",OPTIDX_NIFTY_29JAN2099_PE_24500");
-			Assert.Equal(new[] { 0.6, -0.6 }, Items<Greeks>(_calls.Wait("OnLastQuoteArrayOptionGreeksResult")).Select(g => g.Delta));
+			Assert.Equal(new[] { 0.6, -0.6 }, Items<Greeks>(_calls.Wait("OnLastQuoteArrayOptionGreeksResult")).Select(greeks => greeks.Delta));
 		}
 
 		[Fact]
@@ -401,7 +401,7 @@ namespace Security.Tests
 		{
 			_wrapper.GetLastQuoteOptionGreeksChain("NFO", "NIFTY");
 			var chain = Items<GreeksWithQuote>(_calls.Wait("OnLastQuoteOptionGreeksChain"));
-			var call = chain.Single(c => c.InstrumentIdentifier == Call);
+			var call = chain.Single(item => item.InstrumentIdentifier == Call);
 			Assert.Equal(760, call.LastTradePrice);
 			Assert.Equal(0.6, call.Delta);
 			Assert.Equal(5, chain.Length);

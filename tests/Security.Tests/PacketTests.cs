@@ -14,16 +14,16 @@ namespace Security.Tests
 
 		object Fill(Type type)
 		{
-			var n = ++_seed;
+			var number = ++_seed;
 			var plain = Nullable.GetUnderlyingType(type) ?? type;
-			if (plain == typeof(string)) return "s" + n;
-			if (plain == typeof(bool)) return n % 2 == 0;
-			if (plain == typeof(byte)) return (byte)n;
-			if (plain == typeof(int)) return n;
-			if (plain == typeof(long)) return n * 1000L;
-			if (plain == typeof(double)) return n + 0.5;
-			if (plain == typeof(DateTime)) return new DateTime(2020, 1, 1).AddMinutes(n);
-			if (plain.IsEnum) return Enum.ToObject(plain, n % 6);
+			if (plain == typeof(string)) return "s" + number;
+			if (plain == typeof(bool)) return number % 2 == 0;
+			if (plain == typeof(byte)) return (byte)number;
+			if (plain == typeof(int)) return number;
+			if (plain == typeof(long)) return number * 1000L;
+			if (plain == typeof(double)) return number + 0.5;
+			if (plain == typeof(DateTime)) return new DateTime(2020, 1, 1).AddMinutes(number);
+			if (plain.IsEnum) return Enum.ToObject(plain, number % 6);
 			var value = Activator.CreateInstance(plain);
 			if (value is IList list)
 			{
@@ -31,7 +31,7 @@ namespace Security.Tests
 				list.Add(Fill(plain.GetGenericArguments()[0]));
 				return list;
 			}
-			foreach (var property in plain.GetProperties().Where(p => p.CanWrite && p.SetMethod.IsPublic))
+			foreach (var property in plain.GetProperties().Where(candidate => candidate.CanWrite && candidate.SetMethod.IsPublic))
 				property.SetValue(value, Fill(property.PropertyType));
 			return value;
 		}
@@ -44,7 +44,7 @@ namespace Security.Tests
 		[Fact]
 		public void EveryPacketReadsBackEveryField()
 		{
-			var types = typeof(IQuery).Assembly.GetTypes().Where(t => typeof(IQuery).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract).ToList();
+			var types = typeof(IQuery).Assembly.GetTypes().Where(type => typeof(IQuery).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract).ToList();
 			Assert.True(types.Count > 70);
 			foreach (var type in types)
 			{

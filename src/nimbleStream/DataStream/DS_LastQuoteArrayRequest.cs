@@ -26,7 +26,7 @@ namespace nimbleStream.DataStream
 				BytesReader r = new BytesReader(data);
 				Exchange = r.GetString();
 				InstrumentIdentifiers = new List<DS_StringType>();
-				for (int i = r.GetInt(); i > 0; i--)
+				for (int remaining = r.GetInt(); remaining > 0; remaining--)
 					InstrumentIdentifiers.Add(new DS_StringType { Value = r.GetString() });
 				IsShortIdentifiers = r.GetBool();
 			}

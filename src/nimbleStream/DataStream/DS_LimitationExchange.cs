@@ -30,7 +30,7 @@ namespace nimbleStream.DataStream
 				AllowedInstruments = r.GetInt();
 				UsedInstrumentsInThisSession = new List<DS_StringType>();
 				int count = r.GetInt();
-				for (int i = 0; i < count; i++)
+				for (int index = 0; index < count; index++)
 					UsedInstrumentsInThisSession.Add(new DS_StringType { Value = r.GetString() });
 			}
 		}
