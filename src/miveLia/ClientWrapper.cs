@@ -1103,18 +1103,18 @@ namespace miveLia
 
         public void GetLastQuoteArrayOptionGreeks(string exchange, string tokens)
         {
-            var tmpInstrumentsList = new List<string>();
+            var tmpTokensList = new List<string>();
 
             // Same rule for tokens: null sends nothing, empty sends an empty list, and items are
             // not trimmed.
             if (!string.IsNullOrEmpty(tokens))
             {
-                tmpInstrumentsList.AddRange(tokens.Split(','));
+                tmpTokensList.AddRange(tokens.Split(','));
             }
 
             if (tokens != null)
             {
-                this._client.GetLastQuoteArrayOptionGreeks(exchange, tmpInstrumentsList);
+                this._client.GetLastQuoteArrayOptionGreeks(exchange, tmpTokensList);
             }
         }
 
@@ -1150,17 +1150,17 @@ namespace miveLia
 
                 foreach (var exchange in this._snapshotSubscriptions.Keys)
                 {
-                    foreach (var instrument in this._snapshotSubscriptions[exchange])
+                    foreach (var subscription in this._snapshotSubscriptions[exchange])
                     {
-                        this._client.SubscribeSnapshot(exchange, instrument.Item1, instrument.Item2, instrument.Item3, false);
+                        this._client.SubscribeSnapshot(exchange, subscription.Item1, subscription.Item2, subscription.Item3, false);
                     }
                 }
 
                 foreach (var exchange in this._realtimeGreeksSubscriptions.Keys)
                 {
-                    foreach (var greek in this._realtimeGreeksSubscriptions[exchange])
+                    foreach (var token in this._realtimeGreeksSubscriptions[exchange])
                     {
-                        this._client.SubscribeRealtimeGreeks(exchange, greek, false);
+                        this._client.SubscribeRealtimeGreeks(exchange, token, false);
                     }
                 }
             }
