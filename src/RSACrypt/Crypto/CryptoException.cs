@@ -11,7 +11,7 @@ namespace RSACrypt.Crypto
     [ComVisibleAttribute(false)]
     class CryptoException : Exception 
     { 
-        #region "Public methods"
+        #region Public methods
 
         public CryptoException(string message) : base(message)
         {
@@ -21,11 +21,11 @@ namespace RSACrypt.Crypto
         /// <summary>
         /// Keeps the causing error as InnerException.
         /// </summary>
-        public CryptoException(string message, Exception innerexception) : base(message, innerexception)
+        public CryptoException(string message, Exception innerException) : base(message, innerException)
         {
 
         }
 
-        #endregion 'Public methods
+        #endregion
     }
 }
